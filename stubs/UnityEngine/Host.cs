@@ -1,0 +1,59 @@
+// Plain stand-in for the Unity engine: what only the host calls, in one place. It loads scenes,
+// runs frames, presses keys and clears the world between runs.
+using System;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		/// <summary>Loads a scene now: SceneManager.sceneLoaded handlers build it, then it wakes.</summary>
+		public static void Load(int index)
+		{
+			World.LoadScene(index);
+		}
+
+		/// <summary>Marks an object built in code as a prefab: kept out of the world, only cloned.</summary>
+		public static GameObject Prefab(GameObject go)
+		{
+			go.isPrefab = true;
+			return go;
+		}
+
+		/// <summary>Runs one frame of step seconds, scaled by Time.timeScale.</summary>
+		public static void Frame(float step = 1f / 60f)
+		{
+			Time.frameCount++;
+			Time.deltaTime = step * Time.timeScale;
+			Time.time += Time.deltaTime;
+			World.Frame();
+			Input.pressed.Clear();
+		}
+
+		public static void Run(float seconds, float step = 1f / 60f)
+		{
+			for (float t = 0; t < seconds - step / 2; t += step)
+			{
+				Frame(step);
+			}
+		}
+
+		public static void Press(KeyCode key)
+		{
+			Input.pressed.Add(key);
+		}
+
+		/// <summary>Empties the world, time, input, saved prefs and scene handlers.</summary>
+		public static void Reset()
+		{
+			World.Reset();
+			SceneManagement.SceneManager.ClearHandlers();
+			Time.time = 0;
+			Time.deltaTime = 0;
+			Time.frameCount = 0;
+			Time.timeScale = 1;
+			Input.pressed.Clear();
+			PlayerPrefs.values.Clear();
+			Random.generator = new System.Random(0);
+		}
+	}
+}

@@ -1,0 +1,80 @@
+// Plain stand-in for the Unity engine: Material, Renderer, Light and ParticleSystem, holders of
+// what the scripts set; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Material : Object
+	{
+		private Dictionary<string, Color> colors = new Dictionary<string, Color>();
+
+		public Material()
+		{
+			colors["_Color"] = Color.white;
+		}
+
+		internal override Object Copy()
+		{
+			Material copy = (Material)base.Copy();
+			copy.colors = new Dictionary<string, Color>(colors);
+			return copy;
+		}
+
+		/// <summary>The "_Color" property.</summary>
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public Color GetColor(string propertyName)
+		{
+			return colors.TryGetValue(propertyName, out Color c) ? c : default(Color);
+		}
+
+		public void SetColor(string propertyName, Color value)
+		{
+			colors[propertyName] = value;
+		}
+	}
+
+
+
+	public class Renderer : Component
+	{
+		public Material sharedMaterial;
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+
+
+	public class Light : Behaviour
+	{
+		public float spotAngle = 30;
+		public float intensity = 1;
+	}
+
+
+
+	public class ParticleSystem : Component
+	{
+		private bool playing = true;
+
+		public bool isPlaying
+		{
+			get { return playing; }
+		}
+
+		/// <summary>Stops this system and, with withChildren, the systems below it.</summary>
+		public void Stop(bool withChildren = true)
+		{
+			foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
+			{
+				p.playing = false;
+			}
+		}
+	}
+}

@@ -1,0 +1,127 @@
+// Plain stand-in for the Unity engine: Time, Input, PlayerPrefs, Resources, Application and Debug.
+// The host drives time and input through Host.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float timeScale = 1;
+		public static int frameCount { get; internal set; }
+	}
+
+
+
+	public enum KeyCode
+	{
+		None,
+		A,
+		D
+	}
+
+
+
+	public static class Input
+	{
+		internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+
+		/// <summary>True only in the frame in which the key was pressed.</summary>
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return pressed.Contains(key);
+		}
+	}
+
+
+
+	/// <summary>Kept in memory for the run.</summary>
+	public static class PlayerPrefs
+	{
+		internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+		public static int GetInt(string key, int defaultValue = 0)
+		{
+			return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			values[key] = value;
+		}
+	}
+
+
+
+	/// <summary>Loads the assets shipped under src/Resources, copied beside the program.</summary>
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (loaded.TryGetValue(path, out Object asset))
+			{
+				return asset;
+			}
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".mat");
+			if (systemTypeInstance != typeof(Material) || !File.Exists(file))
+			{
+				return null;
+			}
+			Material material = new Material();
+			material.name = path;
+			Match c = Regex.Match(File.ReadAllText(file), @"_Color: \{r: ([\d.]+), g: ([\d.]+), b: ([\d.]+), a: ([\d.]+)\}");
+			if (c.Success)
+			{
+				Func<int, float> channel = i => float.Parse(c.Groups[i].Value, CultureInfo.InvariantCulture);
+				material.color = new Color(channel(1), channel(2), channel(3), channel(4));
+			}
+			loaded[path] = material;
+			return material;
+		}
+	}
+
+
+
+	public class AsyncOperation : YieldInstruction
+	{
+	}
+
+
+
+	public static class Application
+	{
+		/// <summary>Loads the scene at the end of the frame.</summary>
+		public static AsyncOperation LoadLevelAsync(int index)
+		{
+			World.pendingScene = index;
+			return new AsyncOperation();
+		}
+	}
+
+
+
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			Console.WriteLine(message);
+		}
+
+		public static void LogError(object message)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Console.Error.WriteLine(exception);
+		}
+	}
+}
