@@ -11,6 +11,7 @@ namespace Example
 			{ "showroom", ShowroomScene.Play },
 			{ "carshow", CarShowScene.Play },
 			{ "effects", EffectsScene.Play },
+			{ "traffic", TrafficScene.Play },
 		};
 
 		public static int Main(string[] args)

@@ -27,6 +27,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			World.Frame();
 			Input.pressed.Clear();
+			Input.buttonsUp.Clear();
 		}
 
 		public static void Run(float seconds, float step = 1f / 60f)
@@ -42,6 +43,18 @@ namespace UnityEngine
 			Input.pressed.Add(key);
 		}
 
+		/// <summary>Releases a virtual button: GetButtonUp is true in the next frame.</summary>
+		public static void Release(string button)
+		{
+			Input.buttonsUp.Add(button);
+		}
+
+		/// <summary>Delivers OnCollisionEnter to target, as a hit by other.</summary>
+		public static void Collide(GameObject target, Collider other)
+		{
+			target.SendMessage("OnCollisionEnter", new Collision(other));
+		}
+
 		/// <summary>Empties the world, time, input, saved prefs and scene handlers.</summary>
 		public static void Reset()
 		{
@@ -52,6 +65,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Time.timeScale = 1;
 			Input.pressed.Clear();
+			Input.buttonsUp.Clear();
 			PlayerPrefs.values.Clear();
 			Random.generator = new System.Random(0);
 		}

@@ -16,6 +16,11 @@ namespace UnityEngine
 			this.y = y;
 		}
 
+		public static implicit operator Vector3(Vector2 v)
+		{
+			return new Vector3(v.x, v.y, 0);
+		}
+
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 one { get { return new Vector2(1, 1); } }
 
@@ -139,6 +144,46 @@ namespace UnityEngine
 			float half = angle * Mathf.Deg2Rad / 2;
 			float s = (float)Math.Sin(half);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
+		}
+
+		/// <summary>The rotation whose forward is forward and whose up leans toward upwards.</summary>
+		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		{
+			Vector3 z = forward.normalized;
+			Vector3 x = Vector3.Cross(upwards, z).normalized;
+			if (x == Vector3.zero)
+			{
+				x = Vector3.Cross(new Vector3(1, 0, 0) == z || -z == new Vector3(1, 0, 0) ? Vector3.forward : new Vector3(1, 0, 0), z).normalized;
+			}
+			Vector3 y = Vector3.Cross(z, x);
+			float trace = x.x + y.y + z.z;
+			Quaternion q;
+			if (trace > 0)
+			{
+				float s = (float)Math.Sqrt(trace + 1) * 2;
+				q = new Quaternion((y.z - z.y) / s, (z.x - x.z) / s, (x.y - y.x) / s, s / 4);
+			}
+			else if (x.x > y.y && x.x > z.z)
+			{
+				float s = (float)Math.Sqrt(1 + x.x - y.y - z.z) * 2;
+				q = new Quaternion(s / 4, (y.x + x.y) / s, (z.x + x.z) / s, (y.z - z.y) / s);
+			}
+			else if (y.y > z.z)
+			{
+				float s = (float)Math.Sqrt(1 + y.y - x.x - z.z) * 2;
+				q = new Quaternion((y.x + x.y) / s, s / 4, (z.y + y.z) / s, (z.x - x.z) / s);
+			}
+			else
+			{
+				float s = (float)Math.Sqrt(1 + z.z - x.x - y.y) * 2;
+				q = new Quaternion((z.x + x.z) / s, (z.y + y.z) / s, s / 4, (x.y - y.x) / s);
+			}
+			return q;
+		}
+
+		public static Quaternion LookRotation(Vector3 forward)
+		{
+			return LookRotation(forward, Vector3.up);
 		}
 
 		/// <summary>Rotates z degrees around z, then x around x, then y around y.</summary>

@@ -135,6 +135,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
+		public string tag = "Untagged";
 		internal bool keptOnLoad;
 		internal bool isPrefab;
 		private bool active = true;
@@ -268,6 +269,15 @@ namespace UnityEngine
 					World.Send(mb, methodName, value);
 				}
 			}
+		}
+
+		/// <summary>A new object with a renderer and the collider of its shape.</summary>
+		public static GameObject CreatePrimitive(PrimitiveType type)
+		{
+			GameObject go = new GameObject(type.ToString());
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent(type == PrimitiveType.Sphere ? typeof(SphereCollider) : typeof(BoxCollider));
+			return go;
 		}
 
 		/// <summary>An active object by name, or by a path of names separated by '/'.</summary>

@@ -42,11 +42,40 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
+		public bool enabled = true;
 		public Material sharedMaterial;
+		[System.NonSerialized] private bool ownMaterial;
+
+		/// <summary>This renderer's own copy of its material, made on first use.</summary>
+		public Material material
+		{
+			get
+			{
+				if (!ownMaterial)
+				{
+					ownMaterial = true;
+					sharedMaterial = sharedMaterial ? Object.Instantiate(sharedMaterial) : new Material();
+				}
+				return sharedMaterial;
+			}
+		}
 	}
 
 	public class MeshRenderer : Renderer
 	{
+	}
+
+
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+	}
+
+	public enum PrimitiveType
+	{
+		Sphere,
+		Cube = 3
 	}
 
 

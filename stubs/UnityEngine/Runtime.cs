@@ -30,6 +30,13 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+		internal static readonly HashSet<string> buttonsUp = new HashSet<string>();
+
+		/// <summary>True only in the frame in which the button was released.</summary>
+		public static bool GetButtonUp(string buttonName)
+		{
+			return buttonsUp.Contains(buttonName);
+		}
 
 		/// <summary>True only in the frame in which the key was pressed.</summary>
 		public static bool GetKeyDown(KeyCode key)

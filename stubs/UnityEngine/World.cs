@@ -143,6 +143,7 @@ namespace UnityEngine
 					Send(b, "Start");
 				}
 			}
+			Physics.Step();
 			Message("Update");
 			foreach (Coroutine c in coroutines.ToArray())
 			{

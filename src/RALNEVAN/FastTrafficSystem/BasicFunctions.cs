@@ -1,0 +1,46 @@
+using UnityEngine;
+
+namespace RALNEVAN.FastTrafficSystem
+{
+	public static class BasicFunctions
+	{
+		public static Transform GetTransformInChildsByName(Transform mainTransform, string name)
+		{
+			return RALNEVAN.LowPolyCarPack.CarShowHandler.GetTransformInChildsByName(mainTransform, name);
+		}
+
+
+
+		/// <summary>
+		/// The GenericTrafficVehicle on the transform or the nearest of its parents, or null.
+		/// </summary>
+		public static GenericTrafficVehicle GetParentTrafficGenericVehicle(Transform actualTransform)
+		{
+			for (Transform t = actualTransform; t != null; t = t.parent)
+			{
+				if (t.GetComponent<GenericTrafficVehicle>())
+				{
+					return t.GetComponent<GenericTrafficVehicle>();
+				}
+			}
+
+			return null;
+		}
+
+
+
+		/// <summary>
+		/// The scene object with this name, made empty at the origin when there is none.
+		/// </summary>
+		public static GameObject CreateContainerIfNotExists(string name)
+		{
+			GameObject container = GameObject.Find(name);
+			if (!container)
+			{
+				container = new GameObject(name);
+			}
+
+			return container;
+		}
+	}
+}

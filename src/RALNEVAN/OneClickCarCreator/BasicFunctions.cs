@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace RALNEVAN.OneClickCarCreator
+{
+	public static class BasicFunctions
+	{
+		/// <summary>
+		/// The CarController on the transform or the nearest of its parents, or null.
+		/// </summary>
+		public static CarController GetParentCarController(Transform actualTransform)
+		{
+			for (Transform t = actualTransform; t != null; t = t.parent)
+			{
+				if (t.GetComponent<CarController>())
+				{
+					return t.GetComponent<CarController>();
+				}
+			}
+
+			return null;
+		}
+	}
+}
