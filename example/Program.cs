@@ -12,6 +12,7 @@ namespace Example
 			{ "carshow", CarShowScene.Play },
 			{ "effects", EffectsScene.Play },
 			{ "traffic", TrafficScene.Play },
+			{ "shooter", ShooterScene.Play },
 		};
 
 		public static int Main(string[] args)

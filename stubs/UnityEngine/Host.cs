@@ -43,6 +43,31 @@ namespace UnityEngine
 			Input.pressed.Add(key);
 		}
 
+		/// <summary>Sets an input axis ("Horizontal", "Mouse X", "Mouse ScrollWheel", …) until it is set again.</summary>
+		public static void SetAxis(string axis, float value)
+		{
+			Input.axes[axis] = value;
+		}
+
+		/// <summary>Holds or lets go a mouse button.</summary>
+		public static void HoldMouse(int button, bool held)
+		{
+			if (held)
+			{
+				Input.mouseButtons.Add(button);
+			}
+			else
+			{
+				Input.mouseButtons.Remove(button);
+			}
+		}
+
+		/// <summary>Gives an Animation a clip of this many seconds.</summary>
+		public static void AddClip(Animation animation, string name, float length)
+		{
+			animation.states[name] = new AnimationState { length = length };
+		}
+
 		/// <summary>Releases a virtual button: GetButtonUp is true in the next frame.</summary>
 		public static void Release(string button)
 		{
@@ -66,6 +91,11 @@ namespace UnityEngine
 			Time.timeScale = 1;
 			Input.pressed.Clear();
 			Input.buttonsUp.Clear();
+			Input.axes.Clear();
+			Input.mouseButtons.Clear();
+			Time.fixedDeltaTime = 0.02f;
+			Cursor.visible = true;
+			Cursor.lockState = CursorLockMode.None;
 			PlayerPrefs.values.Clear();
 			Random.generator = new System.Random(0);
 		}

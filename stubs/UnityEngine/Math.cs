@@ -186,6 +186,22 @@ namespace UnityEngine
 			return LookRotation(forward, Vector3.up);
 		}
 
+		/// <summary>The shortest rotation that turns from onto to.</summary>
+		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+		{
+			Vector3 a = fromDirection.normalized, b = toDirection.normalized;
+			float dot = Vector3.Dot(a, b);
+			if (dot < -0.999999f)
+			{
+				Vector3 axis = Vector3.Cross(new Vector3(1, 0, 0), a);
+				return AngleAxis(180, axis.sqrMagnitude > 1E-06f ? axis : Vector3.Cross(Vector3.up, a));
+			}
+			Vector3 c = Vector3.Cross(a, b);
+			Quaternion q = new Quaternion(c.x, c.y, c.z, 1 + dot);
+			float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+		}
+
 		/// <summary>Rotates z degrees around z, then x around x, then y around y.</summary>
 		public static Quaternion Euler(Vector3 euler)
 		{

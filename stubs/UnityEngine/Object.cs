@@ -388,6 +388,11 @@ namespace UnityEngine
 		{
 			get { return enabledValue && !destroyed && owner.activeInHierarchy; }
 		}
+
+		/// <summary>The engine's own work for this component in each frame, after Update.</summary>
+		internal virtual void Tick()
+		{
+		}
 	}
 
 

@@ -21,8 +21,16 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
+		public Vector3 normal;
 		public float distance;
 		public Collider collider;
+	}
+
+	public enum QueryTriggerInteraction
+	{
+		UseGlobal,
+		Ignore,
+		Collide
 	}
 
 	/// <summary>An axis-aligned box in world space.</summary>
@@ -30,6 +38,18 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public Vector3 extents;
+
+		/// <summary>The outward normal of the face nearest to a point on the box.</summary>
+		internal Vector3 FaceNormal(Vector3 point)
+		{
+			Vector3 d = point - center;
+			float x = Math.Abs(d.x / extents.x), y = Math.Abs(d.y / extents.y), z = Math.Abs(d.z / extents.z);
+			if (x >= y && x >= z)
+			{
+				return new Vector3(Math.Sign(d.x), 0, 0);
+			}
+			return y >= z ? new Vector3(0, Math.Sign(d.y), 0) : new Vector3(0, 0, Math.Sign(d.z));
+		}
 
 		/// <summary>The distance along the ray to the box, by the slab test.</summary>
 		public bool IntersectRay(Ray ray, out float distance)
@@ -140,8 +160,19 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		/// <summary>The nearest enabled collider of an active object whose bounds the ray crosses.</summary>
+		public const int DefaultRaycastLayers = -5;
+
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			return Raycast(ray, out hitInfo, float.MaxValue, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
+		}
+
+		/// <summary>
+		/// The nearest enabled collider of an active object whose bounds the ray crosses within
+		/// maxDistance; triggers are hit unless queryTriggerInteraction is Ignore. Layers are not
+		/// kept, so every layer counts.
+		/// </summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
@@ -149,10 +180,11 @@ namespace UnityEngine
 			{
 				foreach (Collider c in go.activeInHierarchy ? go.components.FindAll(c => c is Collider) : new List<Component>())
 				{
-					if (c.enabled && c.bounds.IntersectRay(ray, out float d) && (!found || d < hitInfo.distance))
+					bool skipped = !c.enabled || (c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore);
+					if (!skipped && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && (!found || d < hitInfo.distance))
 					{
 						found = true;
-						hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+						hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d, normal = c.bounds.FaceNormal(ray.origin + ray.direction * d) };
 					}
 				}
 			}

@@ -4,8 +4,22 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public class Texture : Object
+	{
+	}
+
+	public class Mesh : Object
+	{
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+	}
+
 	public class Material : Object
 	{
+		public Texture mainTexture;
 		private Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public Material()
@@ -43,6 +57,13 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
+		public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
+
+		/// <summary>With no cameras drawing, a renderer counts as seen while it is on and active.</summary>
+		public bool isVisible
+		{
+			get { return enabled && gameObject.activeInHierarchy; }
+		}
 		public Material sharedMaterial;
 		[System.NonSerialized] private bool ownMaterial;
 
@@ -65,6 +86,18 @@ namespace UnityEngine
 	{
 	}
 
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Mesh sharedMesh;
+	}
+
+	public enum LightShadows
+	{
+		None,
+		Hard,
+		Soft
+	}
+
 
 
 	public class TextMesh : Component
@@ -84,6 +117,7 @@ namespace UnityEngine
 	{
 		public float spotAngle = 30;
 		public float intensity = 1;
+		public LightShadows shadows;
 	}
 
 
@@ -105,5 +139,14 @@ namespace UnityEngine
 				p.playing = false;
 			}
 		}
+	}
+}
+
+namespace UnityEngine.Rendering
+{
+	public enum ShadowCastingMode
+	{
+		Off,
+		On
 	}
 }

@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float timeScale = 1;
+		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; internal set; }
 	}
 
@@ -21,8 +22,26 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None,
-		A,
-		D
+		Return = 13,
+		Escape = 27,
+		A = 97,
+		D = 100,
+		E = 101,
+		M = 109,
+		Q = 113,
+		R = 114
+	}
+
+	public enum CursorLockMode
+	{
+		None,
+		Locked
+	}
+
+	public static class Cursor
+	{
+		public static bool visible = true;
+		public static CursorLockMode lockState;
 	}
 
 
@@ -31,6 +50,18 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 		internal static readonly HashSet<string> buttonsUp = new HashSet<string>();
+		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		internal static readonly HashSet<int> mouseButtons = new HashSet<int>();
+
+		public static float GetAxis(string axisName)
+		{
+			return axes.TryGetValue(axisName, out float v) ? v : 0;
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return mouseButtons.Contains(button);
+		}
 
 		/// <summary>True only in the frame in which the button was released.</summary>
 		public static bool GetButtonUp(string buttonName)
@@ -58,6 +89,16 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value)
+		{
+			values[key] = value;
+		}
+
+		public static float GetFloat(string key, float defaultValue = 0)
+		{
+			return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		}
+
+		public static void SetFloat(string key, float value)
 		{
 			values[key] = value;
 		}

@@ -9,14 +9,36 @@ namespace UnityEngine.SceneManagement
 		Single
 	}
 
+	/// <summary>A scene of the build; its name is "Scene" and its index, as there are no scene files.</summary>
 	public struct Scene
 	{
 		public int buildIndex { get; internal set; }
+
+		public string name
+		{
+			get { return "Scene" + buildIndex; }
+		}
 	}
 
 	public static class SceneManager
 	{
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+		public static Scene GetActiveScene()
+		{
+			return new Scene { buildIndex = World.activeScene };
+		}
+
+		/// <summary>Loads the scene at the end of the frame.</summary>
+		public static void LoadScene(int sceneBuildIndex)
+		{
+			World.pendingScene = sceneBuildIndex;
+		}
+
+		public static void LoadScene(string sceneName)
+		{
+			LoadScene(int.Parse(sceneName.Substring("Scene".Length)));
+		}
 
 		internal static void RaiseLoaded(int index)
 		{

@@ -5,6 +5,10 @@ using System.Collections;
 
 namespace UnityEngine
 {
+	public class Canvas : Behaviour
+	{
+	}
+
 	public class CanvasRenderer : Component
 	{
 		private float alpha = 1;
@@ -69,6 +73,11 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
+	}
+
+	public class Slider : MonoBehaviour
+	{
+		public float value;
 	}
 
 	public class Outline : MonoBehaviour

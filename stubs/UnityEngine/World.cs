@@ -145,6 +145,13 @@ namespace UnityEngine
 			}
 			Physics.Step();
 			Message("Update");
+			foreach (Behaviour b in behaviours.ToArray())
+			{
+				if (b.isActiveAndEnabled)
+				{
+					b.Tick();
+				}
+			}
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				if (!c.done && c.Ready())

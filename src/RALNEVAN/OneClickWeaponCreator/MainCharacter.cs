@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RALNEVAN.Basics;
 using RALNEVAN.SpecialInput;
 using RALNEVAN.Characters.FirstPerson;
+using RALNEVAN.OneClickCarCreator;
 
 namespace RALNEVAN.OneClickWeaponCreator
 {

@@ -1,0 +1,89 @@
+using UnityEngine;
+
+namespace RALNEVAN.OneClickWeaponCreator
+{
+	public static class BasicFunctions
+	{
+		//--------[OBJECTS]
+		public static Transform GetTransformInChildsByName(Transform mainTransform, string name)
+		{
+			return RALNEVAN.LowPolyCarPack.CarShowHandler.GetTransformInChildsByName(mainTransform, name);
+		}
+
+		public static GameObject CreateContainerIfNotExists(string name)
+		{
+			return RALNEVAN.FastTrafficSystem.BasicFunctions.CreateContainerIfNotExists(name);
+		}
+
+		//--------[HUD]
+		public static void ShowBasicMessage(string text, float time)
+		{
+			if (MainHUD.Singleton) MainHUD.Singleton.ShowBasicMessage(text, time);
+		}
+
+		//--------[SOUND]
+		public static void PlaySound(AudioSource source, AudioClip clip, float volume = 1.0f)
+		{
+			if (!source) return;
+			source.clip = clip;
+			source.volume = volume;
+			source.Play();
+		}
+
+		public static void StopSound(AudioSource source)
+		{
+			if (source) source.Stop();
+		}
+
+		//--------[CHILD_RIGID_BODIES]
+		/// <summary>
+		/// The rigid bodies below mainTransform, not its own.
+		/// </summary>
+		static Rigidbody[] GetChildsRigidBody(Transform mainTransform)
+		{
+			return System.Array.FindAll(mainTransform.GetComponentsInChildren<Rigidbody>(true), r => r.transform != mainTransform);
+		}
+
+		/// <summary>
+		/// Child bodies stop following physics.
+		/// </summary>
+		public static void DesactivateChildsRigidBody(Transform mainTransform)
+		{
+			foreach (Rigidbody r in GetChildsRigidBody(mainTransform)) r.isKinematic = true;
+		}
+
+		public static void ActivateChildsRigidBody(Transform mainTransform)
+		{
+			foreach (Rigidbody r in GetChildsRigidBody(mainTransform)) r.isKinematic = false;
+		}
+
+		public static void StopChildsRigidBody(Transform mainTransform)
+		{
+			foreach (Rigidbody r in GetChildsRigidBody(mainTransform))
+			{
+				r.velocity = Vector3.zero;
+				r.angularVelocity = Vector3.zero;
+			}
+		}
+
+		/// <summary>
+		/// Child bodies within radius of the hit point p are pushed at speed, away from the origin o.
+		/// </summary>
+		public static void SetVelocityToAllChildsInRadiusOfPosition(Transform mainTransform, Vector3 o, Vector3 p, float speed, float radius)
+		{
+			foreach (Rigidbody r in GetChildsRigidBody(mainTransform))
+			{
+				if (Vector3.Distance(r.transform.position, p) <= radius) r.velocity = speed * (r.transform.position - o).normalized;
+			}
+		}
+
+		//--------[DIFFICULTY]
+		/// <summary>
+		/// The game has one difficulty, so damage is taken as it is.
+		/// </summary>
+		public static float GetDifficultyMultiplier()
+		{
+			return 1.0f;
+		}
+	}
+}

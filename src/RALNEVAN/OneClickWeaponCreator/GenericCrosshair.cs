@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RALNEVAN.OneClickWeaponCreator
+{
+	/// <summary>
+	/// The HUD's crosshair; MainHUD shows it unless the player aims.
+	/// </summary>
+	public class GenericCrosshair : MonoBehaviour
+	{
+	}
+}
