@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using RALNEVAN.Basics;
 using RALNEVAN.Characters.FirstPerson;
+using RALNEVAN.Generic;
 using RALNEVAN.OneClickWeaponCreator;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
@@ -13,6 +15,8 @@ namespace Example
 	/// <summary>
 	/// Scene 0 holds the SceneConnector, scene 1 is the menu, scene 2 the level: the player with
 	/// its weapons and pools, the HUD, the post process, decal and particle handlers and two walls.
+	/// Scene 3 is the same level with enemies: a respawner of zombies, a guard, a decoy and its
+	/// handler. With no physics engine, Step delivers the trigger contacts that overlap.
 	/// </summary>
 	public class ShooterScene
 	{
@@ -22,9 +26,11 @@ namespace Example
 		public Collider wall, metalWall;
 		public int loadedScene;
 		int loads;
-		public Action<int> buildMore = scene => { };
+		public EnemyRespawner respawner;
+		public GeneralEnemy guard;
+		public GenericDecoy decoy;
 
-		public static ShooterScene Build()
+		public static ShooterScene Build(int level = 2)
 		{
 			ShooterScene s = new ShooterScene();
 			SceneManager.sceneLoaded += (scene, mode) =>
@@ -45,12 +51,15 @@ namespace Example
 				{
 					s.BuildLevel();
 				}
-				s.buildMore(scene.buildIndex);
+				if (scene.buildIndex == 3)
+				{
+					s.BuildEnemies();
+				}
 			};
 			Host.Load(0);
 			s.RunUntilLoaded(1);
-			SceneConnector.Singleton.GoToLevelByIndex(2);
-			s.RunUntilLoaded(2);
+			SceneConnector.Singleton.GoToLevelByIndex(level);
+			s.RunUntilLoaded(level);
 			return s;
 		}
 
@@ -209,6 +218,153 @@ namespace Example
 			return projectile;
 		}
 
+		void BuildEnemies()
+		{
+			new GameObject("DecoyHandler").AddComponent<DecoyHandler>();
+			decoy = new GameObject("Decoy").AddComponent<GenericDecoy>();
+			decoy.Influence = 10;
+			decoy.transform.position = new Vector3(0, 0, 24);
+
+			respawner = new GameObject("EnemyRespawner").AddComponent<EnemyRespawner>();
+			respawner.gameObject.AddComponent<MeshRenderer>();
+			respawner.transform.position = new Vector3(0, 0, 30);
+			respawner.maxEnemies = 3;
+			respawner.respawnTimeRange = new Vector2(2, 3);
+			respawner.enemyPrefab = Zombie();
+
+			GameObject root = new GameObject("Guard");
+			root.transform.position = new Vector3(-6, 0, 4);
+			root.AddComponent<GeneralEnemiesHealth>();
+			root.AddComponent<SphereCollider>().radius = 3;
+			root.GetComponent<SphereCollider>().isTrigger = true;
+			root.AddComponent<Animator>();
+			guard = root.AddComponent<GeneralEnemy>();
+			guard.damageWhenAttack = 5;
+			guard.respawnTime = 3;
+		}
+
+		/// <summary>
+		/// A zombie: a trigger capsule, an agent, a controller that stops bullets and bleeds, a
+		/// "Character" with its clips and randomizers, an attack element and three meat pieces.
+		/// </summary>
+		static MecanimEnemy Zombie()
+		{
+			GameObject root = Host.Prefab(new GameObject("Zombie"));
+			root.AddComponent<CapsuleCollider>().isTrigger = true;
+			root.GetComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
+			root.AddComponent<NavMeshAgent>();
+			root.AddComponent<CharacterController>();
+			root.AddComponent<AudioSource>();
+			DecalAndParticleType surface = root.AddComponent<DecalAndParticleType>();
+			surface.decalType = DecalAndParticleType.DecalType.noDecal;
+			surface.particleType = DecalAndParticleType.ParticleType.blood;
+
+			GameObject character = Child(root, "Character");
+			Animation clips = character.AddComponent<Animation>();
+			foreach (string clip in new[] { "Walk", "Attack_1", "Run", "Idle" })
+			{
+				Host.AddClip(clips, clip, 1);
+			}
+			Host.AddClip(clips, "Shooted_1", 0.3f);
+			Host.AddClip(clips, "Shooted_2", 0.3f);
+			character.AddComponent<SkinnedMeshRenderer>();
+			List<Material> skins = new List<Material> { new Material { name = "SkinA" }, new Material { name = "SkinB" } };
+			EnemyRandomizer randomizer = character.AddComponent<EnemyRandomizer>();
+			randomizer.baseEnemy = character;
+			randomizer.baseMesh = character;
+			randomizer.materialList = skins;
+			randomizer.meshList = new List<Mesh> { new Mesh { name = "BodyA" }, new Mesh { name = "BodyB" } };
+			character.AddComponent<MaterialRandomizer>().materialList = skins;
+
+			GameObject killer = Child(root, "EnemyKillerElement");
+			killer.transform.localPosition = new Vector3(0, 1, 1);
+			killer.AddComponent<BoxCollider>().isTrigger = true;
+			killer.AddComponent<EnemyKillerElement>();
+			for (int i = 1; i <= 3; i++)
+			{
+				MeatPiece piece = Add<MeatPiece>(root, "MeatPiece " + i);
+				piece.transform.localPosition = new Vector3(0, 0.5f * i, 0);
+				piece.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+			}
+
+			MecanimEnemy enemy = root.AddComponent<MecanimEnemy>();
+			enemy.hudName = "ZOMBIE";
+			enemy.agentSpeedMultiplierRange = new Vector2(0.8f, 1.2f);
+			enemy.deadSoundList.Add(AudioClip.Create("Groan", 22050, 1, 44100, false));
+			enemy.walkingSoundList.Add(AudioClip.Create("Steps", 22050, 1, 44100, false));
+			return enemy;
+		}
+
+		//--------[CONTACTS]
+		readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		/// <summary>
+		/// One frame, then OnTriggerEnter and OnTriggerExit for the triggers of the enemies, their
+		/// attack elements and the guard, against the player's body and the bullets that flew.
+		/// </summary>
+		public void Step()
+		{
+			List<Collider> movers = Pool<GenericPhyBullet>("PHY_BULLETS").ConvertAll(b => b.gameObject.activeSelf ? b.GetComponent<Collider>() : null);
+			movers.Add(player.CharacterRigidBodyCollider);
+			Host.Frame();
+			List<Collider> triggers = new List<Collider>(Array.ConvertAll(GameObject.Find("_ENEMIES").GetComponentsInChildren<CapsuleCollider>(), c => (Collider)c));
+			triggers.AddRange(Array.ConvertAll(GameObject.Find("_ENEMIES").GetComponentsInChildren<EnemyKillerElement>(), k => k.GetComponent<Collider>()));
+			if (guard) triggers.Add(guard.GetComponent<Collider>());
+			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (Collider trigger in triggers)
+			{
+				foreach (Collider mover in movers)
+				{
+					if (mover && trigger.enabled && trigger.gameObject.activeInHierarchy && Overlap(trigger.bounds, mover.bounds))
+					{
+						now.Add(new KeyValuePair<Collider, Collider>(trigger, mover));
+					}
+				}
+			}
+			foreach (KeyValuePair<Collider, Collider> pair in now)
+			{
+				if (!touching.Contains(pair)) pair.Key.SendMessage("OnTriggerEnter", pair.Value);
+			}
+			foreach (KeyValuePair<Collider, Collider> pair in touching)
+			{
+				if (!now.Contains(pair) && pair.Key) pair.Key.SendMessage("OnTriggerExit", pair.Value);
+			}
+			touching.Clear();
+			touching.UnionWith(now);
+		}
+
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			Vector3 d = a.center - b.center, e = a.extents + b.extents;
+			return Math.Abs(d.x) <= e.x && Math.Abs(d.y) <= e.y && Math.Abs(d.z) <= e.z;
+		}
+
+		public void Steps(float seconds)
+		{
+			for (float t = 0; t < seconds - 0.5f / 60; t += 1f / 60)
+			{
+				Step();
+			}
+		}
+
+		public List<MecanimEnemy> Zombies()
+		{
+			return new List<MecanimEnemy>(GameObject.Find("_ENEMIES").GetComponentsInChildren<MecanimEnemy>(true));
+		}
+
+		void ReportEnemies(string what)
+		{
+			Console.WriteLine(what + ":");
+			foreach (MecanimEnemy zombie in Zombies())
+			{
+				Animation clips = zombie.transform.Find("Character").GetComponent<Animation>();
+				string clip = Array.Find(new[] { "Walk", "Attack_1", "Shooted_1", "Run", "Idle" }, clips.IsPlaying);
+				Console.WriteLine("  {0} at {1}, {2}, skin {3}, body {4}", zombie.name, zombie.transform.position, zombie.GetDead() ? "dead" : clip,
+					clips.GetComponent<Renderer>().sharedMaterial.name, clips.GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
+			}
+			Console.WriteLine("  guard health {0}, player life {1}, kills {2}, message \"{3}\"", guard.GetComponent<GeneralEnemiesHealth>().currentHealth, player.GetLife(), BasicCounters.NUM_KILLED_ENEMIES_PER_SCENE, Message());
+		}
+
 		//--------[PRINTING]
 		public string Message()
 		{
@@ -337,6 +493,31 @@ namespace Example
 			Press(KeyCode.M);
 			s.RunUntilLoaded(1);
 			Console.WriteLine("M twice: scene {0} loaded, paused {1}", s.loadedScene, GenericSceneConfiguration.PAUSE_MODE);
+
+			SceneConnector.Singleton.GoToLevelByIndex(3);
+			s.RunUntilLoaded(3);
+			s.ReportEnemies("level 3 loaded");
+			s.Steps(2);
+			s.ReportEnemies("2 s later, the decoy draws them");
+			s.decoy.gameObject.SetActive(false);
+			s.Steps(2);
+			s.ReportEnemies("the decoy is off, 2 s later");
+			Host.HoldMouse(0, true);
+			s.Steps(3);
+			Host.HoldMouse(0, false);
+			s.ReportEnemies("the player fired for 3 s");
+			s.Steps(3);
+			s.ReportEnemies("3 s later");
+			s.Steps(3);
+			s.ReportEnemies("3 s later");
+			s.player.transform.position = s.guard.transform.position + new Vector3(2, 0, -2);
+			s.player.transform.LookAt(s.guard.transform.position);
+			s.Steps(1.1f);
+			s.ReportEnemies("the player stood 1 s by the guard");
+			Host.HoldMouse(0, true);
+			s.Steps(1);
+			Host.HoldMouse(0, false);
+			s.ReportEnemies("and shot it for 1 s");
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace UnityEngine
 	/// </summary>
 	public class Animation : Behaviour
 	{
-		internal readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		[System.NonSerialized] internal readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		public AnimationState this[string name]
 		{
@@ -87,6 +87,15 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A clone gets clips of its own, stopped.</summary>
+		internal override void CopyFrom(Component original)
+		{
+			foreach (KeyValuePair<string, AnimationState> clip in ((Animation)original).states)
+			{
+				states[clip.Key] = new AnimationState { length = clip.Value.length, speed = clip.Value.speed };
+			}
+		}
+
 		internal override void Tick()
 		{
 			foreach (AnimationState s in states.Values)
@@ -125,8 +134,8 @@ namespace UnityEngine
 		public float speed = 1;
 		public bool applyRootMotion;
 		public AnimatorCullingMode cullingMode;
-		private readonly Dictionary<int, AnimatorStateInfo> layers = new Dictionary<int, AnimatorStateInfo>();
-		internal readonly List<string> triggers = new List<string>();
+		[System.NonSerialized] private readonly Dictionary<int, AnimatorStateInfo> layers = new Dictionary<int, AnimatorStateInfo>();
+		[System.NonSerialized] internal readonly List<string> triggers = new List<string>();
 
 		public void Play(string stateName, int layer = 0)
 		{

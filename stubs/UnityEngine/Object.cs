@@ -360,6 +360,11 @@ namespace UnityEngine
 		{
 			owner.SendMessage(methodName, value);
 		}
+
+		/// <summary>What a clone takes from its original beyond the copied fields.</summary>
+		internal virtual void CopyFrom(Component original)
+		{
+		}
 	}
 
 
@@ -438,11 +443,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
 	{
 	}
 

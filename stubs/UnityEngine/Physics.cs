@@ -39,6 +39,12 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 extents;
 
+		public bool Contains(Vector3 point)
+		{
+			Vector3 d = point - center;
+			return Math.Abs(d.x) <= extents.x && Math.Abs(d.y) <= extents.y && Math.Abs(d.z) <= extents.z;
+		}
+
 		/// <summary>The outward normal of the face nearest to a point on the box.</summary>
 		internal Vector3 FaceNormal(Vector3 point)
 		{
@@ -140,6 +146,27 @@ namespace UnityEngine
 
 
 
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+		public float height = 2;
+
+		internal override Vector3 LocalCenter()
+		{
+			return center;
+		}
+
+		internal override Vector3 LocalExtents()
+		{
+			return new Vector3(radius, Mathf.Max(height / 2, radius), radius);
+		}
+	}
+
+	public class CharacterController : Collider
+	{
+	}
+
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
@@ -156,6 +183,11 @@ namespace UnityEngine
 		}
 
 		public Collider collider { get; private set; }
+
+		public GameObject gameObject
+		{
+			get { return collider.gameObject; }
+		}
 	}
 
 	public static class Physics

@@ -79,6 +79,11 @@ namespace UnityEngine
 				}
 				return sharedMaterial;
 			}
+			set
+			{
+				ownMaterial = true;
+				sharedMaterial = value;
+			}
 		}
 	}
 

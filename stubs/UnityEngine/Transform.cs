@@ -126,6 +126,20 @@ namespace UnityEngine
 			set { rotation = Quaternion.LookRotation(value); }
 		}
 
+		public Transform FindChild(string n)
+		{
+			return Find(n);
+		}
+
+		/// <summary>Turns the forward toward a world point.</summary>
+		public void LookAt(Vector3 worldPosition)
+		{
+			if (worldPosition != position)
+			{
+				rotation = Quaternion.LookRotation(worldPosition - position);
+			}
+		}
+
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 p = localPosition + localRotation * Vector3.Scale(localScale, point);

@@ -269,8 +269,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Clones a hierarchy with its components; public and serialized fields are copied, and
-		/// references to objects inside the original point at their clones.
+		/// Clones a hierarchy with its components; public fields (and all of the engine's own) are
+		/// copied, and references to objects inside the original point at their clones.
 		/// </summary>
 		internal static GameObject Clone(GameObject original)
 		{
@@ -332,13 +332,14 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField)) || engine) && !f.IsDefined(typeof(NonSerializedAttribute));
+					bool serialized = (f.IsPublic || engine) && !f.IsDefined(typeof(NonSerializedAttribute));
 					if (serialized)
 					{
 						f.SetValue(target, Remap(f.GetValue(source), map));
 					}
 				}
 			}
+			target.CopyFrom(source);
 			if (source is Behaviour b)
 			{
 				((Behaviour)target).enabled = b.enabled;
