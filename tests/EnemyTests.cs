@@ -8,16 +8,10 @@ using Xunit;
 
 namespace Tests
 {
-	public class EnemyTests : Scene
+	public class EnemyTests : Level
 	{
-		readonly ShooterScene s;
-
-		public EnemyTests()
+		public EnemyTests() : base(3)
 		{
-			ConfigSaver.Singleton = null;
-			GenericSceneConfiguration.PAUSE_MODE = false;
-			s = ShooterScene.Build(3);
-			s.Step();
 		}
 
 		static string Clip(MecanimEnemy zombie)

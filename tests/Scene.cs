@@ -1,4 +1,6 @@
 using System;
+using Example;
+using RALNEVAN.OneClickWeaponCreator;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +19,20 @@ namespace Tests
 		public void Dispose()
 		{
 			Host.Reset();
+		}
+	}
+
+	/// <summary>A shooter level loaded through the SceneConnector, unpaused, with fresh settings.</summary>
+	public abstract class Level : Scene
+	{
+		protected readonly ShooterScene s;
+
+		protected Level(int level)
+		{
+			ConfigSaver.Singleton = null;
+			GenericSceneConfiguration.PAUSE_MODE = false;
+			s = ShooterScene.Build(level);
+			Host.Frame();
 		}
 	}
 }

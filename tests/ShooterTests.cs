@@ -9,16 +9,10 @@ using Xunit;
 
 namespace Tests
 {
-	public class ShooterTests : Scene
+	public class ShooterTests : Level
 	{
-		readonly ShooterScene s;
-
-		public ShooterTests()
+		public ShooterTests() : base(2)
 		{
-			ConfigSaver.Singleton = null;
-			GenericSceneConfiguration.PAUSE_MODE = false;
-			s = ShooterScene.Build();
-			Host.Frame();
 		}
 
 		GenericWeapon Weapon(string name)
