@@ -145,7 +145,7 @@ namespace Example
 			eye.AddComponent<WeAreTheMainCamera>();
 			foreach (Type filter in new[] { typeof(DepthOfField), typeof(EdgeDetection), typeof(ScreenSpaceAmbientOcclusion), typeof(SepiaTone), typeof(BloomOptimized), typeof(NoiseAndGrain), typeof(Grayscale), typeof(Blur) })
 			{
-				eye.AddComponent(filter).GetComponent<Behaviour>();
+				eye.AddComponent(filter);
 			}
 			GameObject aim = Child(eye, "PlayerAim");
 			GameObject mesh = Child(aim, "MainMesh");
@@ -159,8 +159,7 @@ namespace Example
 			Host.AddClip(clips, "Weapon_MachinegunShoot", 0.1f);
 			Host.AddClip(clips, "Weapon_BazookaShoot", 1);
 			Add<MeshRenderer>(mesh, "HandsOK");
-			Add<SkinnedMeshRenderer>(mesh, "WeaponBase_Rifle").gameObject.name = "WeaponBase_Rifle";
-			Child(GameObject.Find("WeaponBase_Rifle"), "RifleType_Container");
+			Child(Add<SkinnedMeshRenderer>(mesh, "WeaponBase_Rifle").gameObject, "RifleType_Container");
 			Child(Add<SkinnedMeshRenderer>(mesh, "WeaponBase_MachineGun").gameObject, "MachineGunType_Container");
 			Child(Add<SkinnedMeshRenderer>(mesh, "WeaponBase_Bazooka").gameObject, "BazookaType_Container");
 			Add<MeshFilter>(mesh, "WeaponBase_BasicGun");
