@@ -79,6 +79,7 @@ namespace Example
 				s.scaryZone.gameObject.AddComponent<ScaryZone>();
 				s.player = Child(null, "Player").AddComponent<BoxCollider>();
 				s.player.gameObject.AddComponent<RALNEVANFirstPersonController>();
+				Child(s.player.gameObject, "PlayerCamera").AddComponent<Camera>();
 			};
 			Host.Load(0);
 			return s;
