@@ -70,7 +70,9 @@ namespace Example
 				Console.WriteLine("{0}: {1} {2}", surface.transform.parent.name, surface.sharedMaterial.name, surface.sharedMaterial.color);
 			}
 			s.Report("t=0");
-			Host.Run(1);
+			Host.Run(0.1f);
+			s.Report("t=0.1");
+			Host.Run(0.9f);
 			s.Report("t=1");
 			Host.Run(2);
 			s.Report("t=3");
