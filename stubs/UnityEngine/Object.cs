@@ -356,6 +356,20 @@ namespace UnityEngine
 			return owner.GetComponentsInChildren<T>(includeInactive);
 		}
 
+		/// <summary>The first T on this object or the nearest of its parents.</summary>
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				T found = t.gameObject.GetComponent<T>();
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return default(T);
+		}
+
 		public void SendMessage(string methodName, object value = null)
 		{
 			owner.SendMessage(methodName, value);

@@ -16,15 +16,7 @@ namespace RALNEVAN.FastTrafficSystem
 		/// </summary>
 		public static GenericTrafficVehicle GetParentTrafficGenericVehicle(Transform actualTransform)
 		{
-			for (Transform t = actualTransform; t != null; t = t.parent)
-			{
-				if (t.GetComponent<GenericTrafficVehicle>())
-				{
-					return t.GetComponent<GenericTrafficVehicle>();
-				}
-			}
-
-			return null;
+			return actualTransform.GetComponentInParent<GenericTrafficVehicle>();
 		}
 
 

@@ -9,15 +9,7 @@ namespace RALNEVAN.OneClickCarCreator
 		/// </summary>
 		public static CarController GetParentCarController(Transform actualTransform)
 		{
-			for (Transform t = actualTransform; t != null; t = t.parent)
-			{
-				if (t.GetComponent<CarController>())
-				{
-					return t.GetComponent<CarController>();
-				}
-			}
-
-			return null;
+			return actualTransform.GetComponentInParent<CarController>();
 		}
 	}
 }
