@@ -125,6 +125,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ACarSwitchedOffFarFromTheCameraStaysWithItsOneSlot()
+		{
+			TrafficScene s = TrafficScene.Build(4);
+			s.path.pathVehicledensity = 6;
+			Camera.main.transform.position = new Vector3(0, 30, -50);
+			Host.Run(1);
+			List<GenericTrafficVehicle> slots = (List<GenericTrafficVehicle>)typeof(TrafficPathSpline)
+				.GetField("linkedGenericTrafficVehicleList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(s.path.GetComponent<TrafficPathSpline>());
+			List<GenericTrafficVehicle> held = slots.FindAll(c => c);
+			Assert.Equal(4, held.Count);
+			Assert.Equal(4, new HashSet<GenericTrafficVehicle>(held).Count);
+		}
+
+		[Fact]
+		public void ARefusedCarLentOutAgainByThePathMoves()
+		{
+			TrafficScene s = Started(4);
+			CarTrafficVehicle car = s.ActiveCars()[0];
+			car.makeItRealAllowed = false;
+			car.MakeItReal("test");
+			Camera.main.transform.position = new Vector3(200000, 0, 0);
+			Host.Frame();
+			Camera.main.transform.position = new Vector3(50, 30, 50);
+			Host.Run(0.1f);
+			Assert.True(car.gameObject.activeSelf);
+			Assert.True(car.GetSplineMovementAllowed());
+		}
+
+		[Fact]
 		public void BlockingContactsStopACarUntilTimeBeforeContinueHasPassed()
 		{
 			TrafficScene s = TrafficScene.Build();

@@ -62,6 +62,7 @@ namespace RALNEVAN.FastTrafficSystem
 			// Zeroed on enable so a reused pool car moves at once instead of waiting out an old
 			// stop.
 			canotBeMovedBySplineCounter = 0;
+			Resurrect();
 			OnEnableExtended();
 		}
 

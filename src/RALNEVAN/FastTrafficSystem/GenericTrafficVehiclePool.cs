@@ -68,9 +68,9 @@ namespace RALNEVAN.FastTrafficSystem
 
 
 		/// <summary>
-		/// Returns the first inactive instance, but only for a linked path. Returns null if the
-		/// path is unlinked or every instance is active. The caller must activate the car, or the
-		/// same instance comes back next time.
+		/// Returns the first inactive instance that no slot holds (canBeEnabled false), but only
+		/// for a linked path. Returns null if the path is unlinked or no instance is free. The
+		/// caller must mark the car canBeEnabled, or the same instance comes back next time.
 		/// </summary>
 		public GenericTrafficVehicle GetFreeGenericTrafficVehiclePool(TrafficVehiclePath cp)
 		{
@@ -88,7 +88,7 @@ namespace RALNEVAN.FastTrafficSystem
 			{
 				for (int i = 0; i < GenericTrafficVehicleList.Count; i++)
 				{
-					if (!GenericTrafficVehicleList[i].gameObject.activeSelf)
+					if (!GenericTrafficVehicleList[i].gameObject.activeSelf && !GenericTrafficVehicleList[i].canBeEnabled)
 					{
 						return GenericTrafficVehicleList[i];
 					}

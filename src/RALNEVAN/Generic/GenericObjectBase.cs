@@ -25,7 +25,8 @@ namespace RALNEVAN.Generic
 
 
 		/// <summary>
-		/// An object switched back on is resurrected. Without a camera nothing changes.
+		/// Without a camera nothing changes. An object switched back on, by this or by anything
+		/// else, resurrects itself when enabled.
 		/// </summary>
 		public void HandleWorkingState()
 		{
@@ -44,10 +45,6 @@ namespace RALNEVAN.Generic
 			if (working != gameObject.activeSelf)
 			{
 				gameObject.SetActive(working);
-				if (working)
-				{
-					Resurrect();
-				}
 			}
 		}
 
