@@ -211,6 +211,7 @@ public class Viewer : MonoBehaviour {
 		PlayerPrefs.SetInt ("car", index);
 		
 		if (activeObject.transform.name.Contains ("Truck")) {
+			isColorChanged=false;
 			if (index == 0) {
 				car_materials[3].color = Color.blue;
 				car_materials[4].color = Color.blue;

@@ -113,6 +113,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheTruckKeepsItsColourWhileTheLastCarsBlendIsPending()
+		{
+			Viewer viewer = ShowroomScene.Build();
+			Host.Frame();
+			viewer.carColor(2);
+			for (int i = 0; i < 3; i++)
+			{
+				viewer.Previous();
+			}
+			viewer.carColor(1);
+			Host.Run(2);
+			Assert.Equal(Color.green, viewer.car_materials[3].color);
+		}
+
+		[Fact]
 		public void MotorbikesUseTheReversedSlots()
 		{
 			Viewer viewer = ShowroomScene.Build();
