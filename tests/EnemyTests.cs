@@ -69,6 +69,36 @@ namespace Tests
 		}
 
 		[Fact]
+		public void GrenadesAndMissilesBurstOnTheWallAndHurtTheEnemiesNearIt()
+		{
+			GeneralEnemiesHealth guard = s.guard.GetComponent<GeneralEnemiesHealth>();
+			s.guard.transform.position = new Vector3(0, 0, 17);
+			ShooterScene.Scroll(-1);
+			ShooterScene.Scroll(-1);
+			s.Fire(0.3f);
+			Host.Run(1.5f);
+			Assert.Equal(1, s.wall.transform.childCount);
+			Assert.Equal(75, guard.currentHealth);
+
+			ShooterScene.Scroll(1);
+			s.Fire(0.4f);
+			Host.Run(1);
+			Assert.Equal(50, guard.currentHealth);
+			Assert.DoesNotContain(ShooterScene.Pool<GenericMisil>("_MISILS"), m => m.GetIsWorking());
+		}
+
+		[Fact]
+		public void AReloadCountsTheKillsOfTheSceneFromZero()
+		{
+			s.Zombies()[0].Kill(null, Vector3.zero, Vector3.zero, 0, false);
+			int sinceStart = BasicCounters.NUM_KILLED_ENEMIES_SINCE_START;
+			ShooterScene.Press(KeyCode.R);
+			s.RunUntilLoaded(3);
+			Assert.Equal(0, BasicCounters.NUM_KILLED_ENEMIES_PER_SCENE);
+			Assert.Equal(sinceStart, BasicCounters.NUM_KILLED_ENEMIES_SINCE_START);
+		}
+
+		[Fact]
 		public void AHitTakesLifeDividedByResistanceAndPlaysTheHitState()
 		{
 			MecanimEnemy zombie = s.Zombies()[0];

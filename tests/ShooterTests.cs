@@ -352,6 +352,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SpaceJumpsOnceAndThePlayerFallsBackToTheHeightItJumpedFrom()
+		{
+			RALNEVANFirstPersonController controller = s.player.GetComponent<RALNEVANFirstPersonController>();
+			ShooterScene.Press(KeyCode.Space);
+			Host.Run(0.5f);
+			Assert.True(controller.IsJumping);
+			Assert.True(s.player.transform.position.y > 1);
+			ShooterScene.Press(KeyCode.Space);
+			Host.Run(0.6f);
+			Assert.False(controller.IsJumping);
+			Assert.Equal(0, s.player.transform.position.y);
+		}
+
+		[Fact]
 		public void FiltersFollowTheSceneConfiguration()
 		{
 			Assert.True(s.camera.GetComponent<SepiaTone>().enabled);

@@ -113,6 +113,23 @@ namespace UnityEngine
 			return (T)FindObjectOfType(typeof(T));
 		}
 
+		/// <summary>Every component of type T on an active object.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in World.Objects())
+			{
+				foreach (Component c in go.activeInHierarchy ? go.components : new List<Component>())
+				{
+					if (c is T t)
+					{
+						found.Add(t);
+					}
+				}
+			}
+			return found.ToArray();
+		}
+
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (GameObject go in World.Objects())

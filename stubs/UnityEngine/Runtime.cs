@@ -24,6 +24,7 @@ namespace UnityEngine
 		None,
 		Return = 13,
 		Escape = 27,
+		Space = 32,
 		A = 97,
 		D = 100,
 		E = 101,

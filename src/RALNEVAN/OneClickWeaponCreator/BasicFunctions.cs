@@ -77,6 +77,32 @@ namespace RALNEVAN.OneClickWeaponCreator
 			}
 		}
 
+		//--------[PROJECTILES]
+		public const float BLAST_RADIUS = 5.0f;
+
+		/// <summary>
+		/// The first solid surface on the way from one point to the next; triggers let it through.
+		/// </summary>
+		public static bool GetHitOnTheWay(Vector3 from, Vector3 to, out RaycastHit hit)
+		{
+			hit = new RaycastHit();
+			return to != from && Physics.Raycast(new Ray(from, to - from), out hit, Vector3.Distance(from, to), Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore);
+		}
+
+		/// <summary>
+		/// Every living enemy within BLAST_RADIUS of point is shot by weapon from there.
+		/// </summary>
+		public static void Explode(GenericWeapon weapon, Vector3 point, float strikeSpeed, string zone)
+		{
+			foreach (RALNEVAN.Generic.GenericEnemyBase enemy in Object.FindObjectsOfType<RALNEVAN.Generic.GenericEnemyBase>())
+			{
+				if (!enemy.GetDead() && Vector3.Distance(enemy.transform.position, point) <= BLAST_RADIUS)
+				{
+					enemy.GetShooted(weapon, point, enemy.transform.position, strikeSpeed, weapon.Damage, zone);
+				}
+			}
+		}
+
 		//--------[DIFFICULTY]
 		/// <summary>
 		/// The game has one difficulty, so damage is taken as it is.

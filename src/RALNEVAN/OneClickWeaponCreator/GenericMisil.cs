@@ -3,7 +3,8 @@ using UnityEngine;
 namespace RALNEVAN.OneClickWeaponCreator
 {
 	/// <summary>
-	/// A pooled missile. It works from its launch until its flight time runs out, and only an
+	/// A pooled missile. It works from its launch until it bursts at the first solid surface on
+	/// its way, which goes to its shooter's CatchBulletHit, or its flight time runs out. Only an
 	/// idle one can be launched.
 	/// </summary>
 	[RequireComponent(typeof(Rigidbody))]
@@ -15,6 +16,9 @@ namespace RALNEVAN.OneClickWeaponCreator
 		const float FLIGHT_TIME = 3.0f;
 		bool working = false;
 		float flightTime;
+		MainCharacter shooter;
+		GenericWeapon linkedWeapon;
+		Vector3 lastPosition;
 
 		public bool GetIsWorking()
 		{
@@ -22,8 +26,11 @@ namespace RALNEVAN.OneClickWeaponCreator
 		}
 
 		//--------[THROW_MISIL]
-		public void ThrowMisil(MainCharacter shooter, GenericWeapon weapon, Vector3 position, Quaternion rotation, Vector3 direction)
+		public void ThrowMisil(MainCharacter actualShooter, GenericWeapon weapon, Vector3 position, Quaternion rotation, Vector3 direction)
 		{
+			shooter = actualShooter;
+			linkedWeapon = weapon;
+			lastPosition = position;
 			transform.position = position;
 			transform.rotation = rotation;
 			GetComponent<Rigidbody>().velocity = SPEED * direction.normalized;
@@ -34,6 +41,15 @@ namespace RALNEVAN.OneClickWeaponCreator
 		//--------[UPDATE]
 		void Update()
 		{
+			RaycastHit hit;
+			if (BasicFunctions.GetHitOnTheWay(lastPosition, transform.position, out hit))
+			{
+				shooter.CatchBulletHit(hit);
+				BasicFunctions.Explode(linkedWeapon, hit.point, GetComponent<Rigidbody>().velocity.magnitude, "GenericMisil");
+				flightTime = 0;
+			}
+			lastPosition = transform.position;
+
 			flightTime -= Time.deltaTime;
 			if (flightTime <= 0)
 			{

@@ -39,9 +39,8 @@ namespace RALNEVAN.OneClickWeaponCreator
 		{
 			// The way flown since the last frame is checked for a solid surface; triggers let the
 			// bullet through.
-			Vector3 way = transform.position - lastPosition;
 			RaycastHit hit;
-			if (way != Vector3.zero && Physics.Raycast(new Ray(lastPosition, way), out hit, way.magnitude, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
+			if (BasicFunctions.GetHitOnTheWay(lastPosition, transform.position, out hit))
 			{
 				shooter.CatchBulletHit(hit);
 				gameObject.SetActive(false);

@@ -4,7 +4,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 {
 	/// <summary>
 	/// A scene's settings: which camera filters PostProcessHandler switches on, and whether the
-	/// game is paused.
+	/// game is paused. Every level holds one.
 	/// </summary>
 	public class GenericSceneConfiguration : MonoBehaviour
 	{
@@ -19,5 +19,14 @@ namespace RALNEVAN.OneClickWeaponCreator
 		public bool FastBloom = false;
 		public bool NoiseAndGrain = false;
 		public bool GrayScale = false;
+
+		//--------[AWAKE]
+		/// <summary>
+		/// Each scene, a reload included, counts its kills from 0.
+		/// </summary>
+		void Awake()
+		{
+			BasicCounters.NUM_KILLED_ENEMIES_PER_SCENE = 0;
+		}
 	}
 }
