@@ -4,11 +4,9 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length { get; private set; }
-
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name };
 		}
 	}
 
@@ -16,16 +14,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public bool isPlaying { get; private set; }
 
 		public void Play()
 		{
-			isPlaying = clip != null;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 	}
 }

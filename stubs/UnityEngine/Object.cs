@@ -157,10 +157,6 @@ namespace UnityEngine
 		internal bool isPrefab;
 		private bool active = true;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -351,11 +347,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
 		}
 
 		public Component GetComponent(string type)

@@ -29,8 +29,7 @@ namespace UnityEngine
 	public enum QueryTriggerInteraction
 	{
 		UseGlobal,
-		Ignore,
-		Collide
+		Ignore
 	}
 
 	/// <summary>An axis-aligned box in world space.</summary>
@@ -38,12 +37,6 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public Vector3 extents;
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 d = point - center;
-			return Math.Abs(d.x) <= extents.x && Math.Abs(d.y) <= extents.y && Math.Abs(d.z) <= extents.z;
-		}
 
 		/// <summary>The outward normal of the face nearest to a point on the box.</summary>
 		internal Vector3 FaceNormal(Vector3 point)

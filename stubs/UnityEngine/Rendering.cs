@@ -99,8 +99,7 @@ namespace UnityEngine
 	public enum LightShadows
 	{
 		None,
-		Hard,
-		Soft
+		Hard
 	}
 
 

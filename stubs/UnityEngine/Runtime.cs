@@ -21,7 +21,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Return = 13,
 		Escape = 27,
 		Space = 32,

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum Space
 	{
-		World,
 		Self
 	}
 
@@ -111,13 +110,11 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 localEulerAngles
 		{
 			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 forward
@@ -155,14 +152,7 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
-			if (relativeTo == Space.Self)
-			{
-				localRotation = localRotation * Quaternion.Euler(eulers);
-			}
-			else
-			{
-				rotation = Quaternion.Euler(eulers) * rotation;
-			}
+			localRotation = localRotation * Quaternion.Euler(eulers);
 		}
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
