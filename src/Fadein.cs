@@ -25,7 +25,7 @@ public class Fadein : MonoBehaviour {
 		// Drops the image to transparent almost instantly, then fades it back to opaque over 3
 		// seconds.
 		image.CrossFadeAlpha(0,0.1f,false);
-		yield return new WaitForSeconds(0.1f);
+		yield return new WaitForSeconds(0.2f);
 		image.CrossFadeAlpha(1, 3f, false);
 		yield return null;
 	}

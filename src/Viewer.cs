@@ -96,13 +96,13 @@ public class Viewer : MonoBehaviour {
 		}
 		// A new coroutine is started every frame, so the ramp speed depends on frame rate.
 		StartCoroutine (doLight ());
-		if (isColorChanged && CanColor (activeObject.transform.name)) {
+		if (isColorChanged && CanColor (activeObject.transform.name) && GetMaterialForCar (activeObject.transform.name) != null) {
 				
 			// PingPong over 50 divided by 100 gives a blend factor between 0 and 0.5, so each
 			// frame moves the body colour part of the way toward the target.
 			float linear = Mathf.PingPong (Time.time, 50) / 100;
 			GetMaterialForCar(activeObject.transform.name).SetColor("_Color",Color.Lerp (GetMaterialForCar(activeObject.transform.name).color, colorChanged, linear));
-		} else if(CanColor(activeObject.transform.name) && (colorChanged==GetMaterialForCar (activeObject.transform.name).color)){
+		} else if(CanColor(activeObject.transform.name) && GetMaterialForCar (activeObject.transform.name) != null && (colorChanged==GetMaterialForCar (activeObject.transform.name).color)){
 			isColorChanged=false;
 		}
 	}
@@ -157,10 +157,8 @@ public class Viewer : MonoBehaviour {
 
 
 			}
-		} else {
+		} else if (GetMaterialForCarRim (activeObject.transform.name) != null) {
 			if (index == 0) {
-				// Throws if the vehicle name matches none of the lookup keys, since the lookup
-				// then returns null.
 				GetMaterialForCarRim(activeObject.transform.name).color = Color.blue;
 				
 			}

@@ -96,7 +96,7 @@ namespace Tests
 				Host.Frame();
 				lowest = Mathf.Min(lowest, scene.fade.canvasRenderer.GetAlpha());
 			}
-			Assert.True(lowest < 0.2f);
+			Assert.Equal(0, lowest);
 			Host.Run(1.5f);
 			Assert.InRange(scene.fade.canvasRenderer.GetAlpha(), 0.3f, 0.9f);
 			Host.Run(1.5f);

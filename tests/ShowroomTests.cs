@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -125,6 +126,36 @@ namespace Tests
 			viewer.carColor(1);
 			Host.Run(2);
 			Assert.Equal(Color.green, viewer.car_materials[3].color);
+		}
+
+		[Fact]
+		public void VehiclesTheMaterialLookupDoesNotKnowAreColouredWithoutErrors()
+		{
+			StringWriter errors = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError(errors);
+			try
+			{
+				Viewer viewer = ShowroomScene.Build();
+				viewer.objects[1].name = "Sedan";
+				viewer.objects[5].name = "Truck";
+				Host.Frame();
+				viewer.Next();
+				viewer.carColor(1);
+				viewer.carRimColor(2);
+				Host.Frame();
+				viewer.Previous();
+				viewer.Previous();
+				viewer.carColor(1);
+				Host.Frame();
+				Assert.Equal("Truck", Shown(viewer).name);
+				Assert.Equal(Color.green, viewer.car_materials[3].color);
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			Assert.Equal("", errors.ToString());
 		}
 
 		[Fact]
