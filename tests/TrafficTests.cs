@@ -67,7 +67,7 @@ namespace Tests
 		public void ASlotOutOfRangeHandsItsCarBack()
 		{
 			TrafficScene s = Started();
-			Camera.main.transform.position = new Vector3(200000, 0, 0);
+			Camera.main.transform.position = new Vector3(50, 500, 50);
 			Host.Frame();
 			Assert.Empty(s.ActiveCars());
 			Assert.DoesNotContain(s.Cars(), c => c.canBeEnabled);
@@ -122,12 +122,14 @@ namespace Tests
 			Camera.main.transform.position = new Vector3(50, 30, 50);
 			Host.Run(0.1f);
 			Assert.True(car.GetSplineMovementAllowed());
+			Assert.True(body.isKinematic);
 		}
 
 		[Fact]
 		public void ACarSwitchedOffFarFromTheCameraStaysWithItsOneSlot()
 		{
 			TrafficScene s = TrafficScene.Build(4);
+			s.handler.forceCarsWorkingDistance = false;
 			s.path.pathVehicledensity = 6;
 			Camera.main.transform.position = new Vector3(0, 30, -50);
 			Host.Run(1);

@@ -105,8 +105,8 @@ namespace RALNEVAN.FastTrafficSystem
 
 
 		/// <summary>
-		/// Undoes MakeItReal on the Impostor root, so a car reused from the pool starts as an
-		/// impostor again.
+		/// Undoes MakeItReal on the Impostor root and makes CarBody kinematic again, so a car reused
+		/// from the pool starts as an impostor again.
 		/// </summary>
 		protected override void OnEnableExtended()
 		{
@@ -115,6 +115,7 @@ namespace RALNEVAN.FastTrafficSystem
 
 			Impostor.gameObject.GetComponent<Rigidbody>().isKinematic = true;
 			Impostor.GetComponent<BoxCollider>().isTrigger = true;
+			ImpostorCarBody.GetComponent<Rigidbody>().isKinematic = true;
 
 			carController.enabled = false;
 		}

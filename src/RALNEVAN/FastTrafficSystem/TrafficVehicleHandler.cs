@@ -47,7 +47,7 @@ namespace RALNEVAN.FastTrafficSystem
 		{
 			get
 			{
-				return workingDistance;
+				return forceCarsWorkingDistance ? carsWorkingDistance : workingDistance;
 			}
 		}
 
