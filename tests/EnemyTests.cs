@@ -236,9 +236,25 @@ namespace Tests
 			Assert.False(s.guard.GetCanBeRespawned());
 			s.Steps(0.2f);
 			Assert.True(s.guard.GetCanBeRespawned());
-			s.guard.Resurrect(Vector3.zero);
+			s.guard.Resurrect(s.respawner.transform.position);
 			Assert.False(s.guard.GetDead());
 			Assert.Equal(100, health.currentHealth);
+			Assert.Equal(s.respawner.transform.position, s.guard.transform.position);
+		}
+
+		[Fact]
+		public void WithThePlayerGoneTheZombiesWanderOffWithoutErrors()
+		{
+			s.Steps(1);
+			NavMeshAgent agent = s.Zombies()[0].GetComponent<NavMeshAgent>();
+			Vector3 decoy = agent.destination;
+			string errors = Errors(() =>
+			{
+				Object.Destroy(s.player.gameObject);
+				Host.Run(10);
+			});
+			Assert.Equal("", errors);
+			Assert.NotEqual(decoy, agent.destination);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Example;
 using RALNEVAN.OneClickWeaponCreator;
 using UnityEngine;
@@ -19,6 +20,23 @@ namespace Tests
 		public void Dispose()
 		{
 			Host.Reset();
+		}
+
+		/// <summary>What run logged as errors.</summary>
+		protected static string Errors(Action run)
+		{
+			StringWriter errors = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError(errors);
+			try
+			{
+				run();
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			return errors.ToString();
 		}
 	}
 

@@ -250,6 +250,16 @@ namespace Tests
 			Host.Run(0.5f);
 			Assert.Equal(3, s.wall.transform.childCount);
 			Assert.Equal(0, decals.transform.childCount);
+
+			Object.Destroy(s.wall.gameObject);
+			Host.Frame();
+			BoxCollider crate = new GameObject("Crate").AddComponent<BoxCollider>();
+			crate.size = new Vector3(20, 5, 1);
+			crate.transform.position = new Vector3(0, 1.5f, 20);
+			s.Fire(0.1f);
+			Host.Run(0.5f);
+			Assert.True(crate.transform.GetChild(0).gameObject);
+			Assert.Equal(19.49f, crate.transform.GetChild(0).position.z, 2);
 		}
 
 		[Fact]

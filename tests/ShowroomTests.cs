@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -131,12 +130,10 @@ namespace Tests
 		[Fact]
 		public void VehiclesTheMaterialLookupDoesNotKnowAreColouredWithoutErrors()
 		{
-			StringWriter errors = new StringWriter();
-			TextWriter stderr = Console.Error;
-			Console.SetError(errors);
-			try
+			Viewer viewer = null;
+			string errors = Errors(() =>
 			{
-				Viewer viewer = ShowroomScene.Build();
+				viewer = ShowroomScene.Build();
 				viewer.objects[1].name = "Sedan";
 				viewer.objects[5].name = "Truck";
 				Host.Frame();
@@ -148,14 +145,10 @@ namespace Tests
 				viewer.Previous();
 				viewer.carColor(1);
 				Host.Frame();
-				Assert.Equal("Truck", Shown(viewer).name);
-				Assert.Equal(Color.green, viewer.car_materials[3].color);
-			}
-			finally
-			{
-				Console.SetError(stderr);
-			}
-			Assert.Equal("", errors.ToString());
+			});
+			Assert.Equal("", errors);
+			Assert.Equal("Truck", Shown(viewer).name);
+			Assert.Equal(Color.green, viewer.car_materials[3].color);
 		}
 
 		[Fact]

@@ -45,6 +45,8 @@ namespace RALNEVAN.OneClickWeaponCreator
 			if (hit.collider)
 			if (hit.collider.gameObject)
 			{		
+				// A mark destroyed with the object it hung on is made anew before its slot is reused.
+				if (!bulletDecalList[actualDecalIndex]) bulletDecalList[actualDecalIndex] = (GameObject)GameObject.Instantiate(bulletDecal);
 				// The 0.01 offset along the normal lifts the mark off the surface so it does not
 				// flicker against it.
 				bulletDecalList[actualDecalIndex].transform.position = hit.point + 0.01f  * hit.normal.normalized;

@@ -33,6 +33,7 @@ public class GeneralEnemy : RALNEVAN.Generic.GenericEnemyBase {
 
 	public override void Resurrect(Vector3 position) {
 		enemyHealth.Restore();
+		transform.position = position;
 	}
 	
 	/// <summary>

@@ -108,8 +108,7 @@ public class GenericEnemy : RALNEVAN.Generic.GenericEnemyBase {
 
 		if( d <= meshAgent.stoppingDistance ) {
 			
-			// MainCharacter.Singleton is assumed non-null here.
-			if( MainCharacter.Singleton.GetDeadState() ) {
+			if( MainCharacter.Singleton == null || MainCharacter.Singleton.GetDeadState() ) {
 				characterState = CharacterState.stopped;
 			} else {
 
@@ -298,9 +297,9 @@ public class GenericEnemy : RALNEVAN.Generic.GenericEnemyBase {
 			
 		} else if( actualMecanimAnimator ) {
 			
-			// For Mecanim this reports a transition on layer 0, not whether the named state is
-			// playing.
-			return actualMecanimAnimator.IsInTransition(0);
+			// For Mecanim a transition on layer 0, or the named state in its first loop, counts.
+			AnimatorStateInfo stateInfo = actualMecanimAnimator.GetCurrentAnimatorStateInfo(0);
+			return actualMecanimAnimator.IsInTransition(0) || ( stateInfo.IsName( GetActualSelectedAnimationName() ) && stateInfo.normalizedTime < 1 );
 		}
 			
 		return false;
@@ -353,7 +352,7 @@ public class GenericEnemy : RALNEVAN.Generic.GenericEnemyBase {
 			timerBeforeTakePlayerAsTarget = 0;
 		}
 		
-		if( MainCharacter.Singleton.GetDeadState() ) {
+		if( MainCharacter.Singleton == null || MainCharacter.Singleton.GetDeadState() ) {
 			
 			timeBetweenRandomTargets -= Time.deltaTime;
 			if( timeBetweenRandomTargets <= 0 ) {

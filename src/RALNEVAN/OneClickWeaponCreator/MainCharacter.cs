@@ -716,7 +716,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 			// With 3 weapons, forward from 2 gives 0 and back from 0 gives 2.
 			if(Input.GetAxis("Mouse ScrollWheel") != 0 && timerBetweenWeaponChange <= 0.0f) //forward
 			{
-				timerBetweenWeaponChange = 0.0f;
+				timerBetweenWeaponChange = 0.5f;
 				if(Input.GetAxis("Mouse ScrollWheel") > 0) //forward
 				{
 					selectedWeapon ++;
