@@ -39,7 +39,7 @@ namespace RALNEVAN.FastTrafficSystem
 					// Otherwise the pool stays empty.
 					for (int i = 0; i < TrafficVehicleHandler.Singleton.maxPool; i++)
 					{
-						GenericTrafficVehicle actualGenericTrafficVehicle = GameObject.Instantiate(basePrefab) as GenericTrafficVehicle;
+						GenericTrafficVehicle actualGenericTrafficVehicle = GameObject.Instantiate(basePrefab);
 						// Instances are named "<prefab>_1" up to "<prefab>_maxPool".
 						actualGenericTrafficVehicle.gameObject.name = bp.gameObject.name + "_" + (i + 1);
 						actualGenericTrafficVehicle.transform.parent = specificStaticContainer;

@@ -25,7 +25,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 				{
 					// Every decal is created up front and parked out of view; AddDecal only moves
 					// existing objects, so at most maxDecals marks are ever visible.
-					GameObject bulletDecalObject = (GameObject)GameObject.Instantiate(bulletDecal);	
+					GameObject bulletDecalObject = GameObject.Instantiate(bulletDecal);	
 					bulletDecalObject.transform.position = BasicDefines.TOO_FAR_POSITION;
 					bulletDecalObject.transform.parent = this.transform;
 					bulletDecalObject.name = "BulletDecall";
@@ -46,7 +46,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 			if (hit.collider.gameObject)
 			{		
 				// A mark destroyed with the object it hung on is made anew before its slot is reused.
-				if (!bulletDecalList[actualDecalIndex]) bulletDecalList[actualDecalIndex] = (GameObject)GameObject.Instantiate(bulletDecal);
+				if (!bulletDecalList[actualDecalIndex]) bulletDecalList[actualDecalIndex] = GameObject.Instantiate(bulletDecal);
 				// The 0.01 offset along the normal lifts the mark off the surface so it does not
 				// flicker against it.
 				bulletDecalList[actualDecalIndex].transform.position = hit.point + 0.01f  * hit.normal.normalized;

@@ -51,7 +51,7 @@ public class EnemyRandomizer : MonoBehaviour {
 			// An empty list gives index -1, which throws and lands in the catch.
 			if( randomMaterial > size - 1 )
 				randomMaterial = size - 1;
-			baseMesh.GetComponent<Renderer>().material = (Material)(materialList[ randomMaterial ]);
+			baseMesh.GetComponent<Renderer>().material = materialList[ randomMaterial ];
 			
 			// RANDOM MESH
 			int meshArraySize = meshList.Count;

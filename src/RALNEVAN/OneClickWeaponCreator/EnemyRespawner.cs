@@ -45,7 +45,7 @@ public class EnemyRespawner : MonoBehaviour {
 
 		for( int i = 0; i < maxEnemies; ++i ) {
 			
-			RALNEVAN.Generic.GenericEnemyBase e = (RALNEVAN.Generic.GenericEnemyBase) Instantiate( enemyPrefab, transform.position, Quaternion.identity );
+			RALNEVAN.Generic.GenericEnemyBase e = Instantiate( enemyPrefab, transform.position, Quaternion.identity );
 			e.name = enemyPrefab.name;
 			
 			e.detectionDistance = 5000.0f;

@@ -1832,7 +1832,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 			
 			for(int a=0;a<weaponPrefabList.Count;a++)
 			{
-				GenericWeapon s = Instantiate(weaponPrefabList[a]) as GenericWeapon;
+				GenericWeapon s = Instantiate(weaponPrefabList[a]);
 				// Copying the prefab name drops the "(Clone)" suffix that Instantiate adds.
 				s.name = weaponPrefabList[a].name;
 				
@@ -1978,7 +1978,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		{
 			for(int a=0;a<GenericMisil.MAX_MISIL_NUMBER;a++)
 			{
-				GameObject misil = Instantiate(genericMisil) as GameObject;
+				GameObject misil = Instantiate(genericMisil);
 				misil.transform.parent = misilsContainer.transform;
 				misil.transform.gameObject.SetActive(false);
 				misil.name = genericMisil.name;

@@ -126,7 +126,7 @@ public class MecanimEnemy : GenericEnemy {
 				
 				GameObject container = BasicFunctions.CreateContainerIfNotExists( "_PARTICLES" );
 				
-				GameObject particle = ( GameObject ) GameObject.Instantiate( meatBloodExplosionParticle, transform.position, Quaternion.identity );
+				GameObject particle = GameObject.Instantiate( meatBloodExplosionParticle, transform.position, Quaternion.identity );
 				particle.transform.parent = container.transform;
 			
 				// The particle is removed after half a second.

@@ -50,7 +50,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 				// The spark is scattered up to 0.15 on each axis around the hit point, so repeated
 				// hits do not stack on one spot.
 				Vector3 dif = new Vector3 (0.15f * Random.Range(-1.0f,1.0f), 0.15f * Random.Range(-1.0f,1.0f), 0.15f * Random.Range(-1.0f,1.0f));
-				GameObject actualParticle = (GameObject)Instantiate(sparkParticle, hitPoint + dif, Quaternion.FromToRotation(Vector3.up, hitNormal));
+				GameObject actualParticle = Instantiate(sparkParticle, hitPoint + dif, Quaternion.FromToRotation(Vector3.up, hitNormal));
 				actualParticle.transform.parent = particleContainer.transform;
 				// Each effect is removed after half a second; unlike decals, these are created new
 				// on every hit.
@@ -63,7 +63,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		{	
 			if (bloodParticle)
 			{			
-				GameObject actualParticle = (GameObject)Instantiate(bloodParticle, hitPoint, Quaternion.FromToRotation(Vector3.up, hitNormal));
+				GameObject actualParticle = Instantiate(bloodParticle, hitPoint, Quaternion.FromToRotation(Vector3.up, hitNormal));
 				actualParticle.transform.parent = particleContainer.transform;
 				Destroy(actualParticle, 0.5f);
 			}
