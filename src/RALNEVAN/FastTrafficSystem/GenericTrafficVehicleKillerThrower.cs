@@ -46,14 +46,8 @@ namespace RALNEVAN.FastTrafficSystem
 			}
 
 
-			bool shoot = false;
 			// Fires on button release, at most once per frame.
 			if(RALNEVANCrossPlatformInputManager.GetButtonUp("ShootButton"))
-			{
-				shoot = true;
-			}
-
-			if(shoot)
 			{
 				Vector3 direction = transform.forward;
 

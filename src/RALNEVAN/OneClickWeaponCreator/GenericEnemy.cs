@@ -483,8 +483,7 @@ public class GenericEnemy : RALNEVAN.Generic.GenericEnemyBase {
 			// A stationary agent does not rotate itself, so it is turned to face the target
 			// manually.
 			if( meshAgent.velocity == Vector3.zero ) {
-				Vector3 v = actualTarget;
-				meshAgent.transform.LookAt( v );
+				meshAgent.transform.LookAt( actualTarget );
 			}
 			
 			if( shouldGoToTarget && !staticEnemy) {

@@ -298,8 +298,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 			{
 				// A child is recursed into only if a lookup by its name on the parent finds a
 				// child.
-				Transform t1 = (Transform)src.Find(t.name);
-				if(t1)
+				if(src.Find(t.name))
 				{
 					DisableAllShadows(t);
 				}
