@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Empty class with no members and no behaviour; the file name does not match the class name.
+/// Empty class with no members and no behaviour.
 /// </summary>
 public class PlaceholderClass
 {
